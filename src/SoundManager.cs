@@ -156,6 +156,8 @@ public class SoundManager : MonoBehaviour
 
         while (audioSource.volume > 0)
         {
+            // Music enabled again: this fade is no longer wanted.
+            if (musicEnabled) yield break;
             // fadeoutTime is a rate per second, so 0.02 takes 50 seconds to fall from 1 to 0.
             audioSource.volume -= Time.deltaTime * fadeoutTime;
             yield return null;

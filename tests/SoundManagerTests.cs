@@ -83,6 +83,10 @@ public class SoundManagerTests
         manager.UpdateMusic();
         Program.RunFrames(1);
         Assert.All(manager.musicPlayer, track => Assert.Equal(0.98f, track.volume, 0.005f));
+        manager.musicEnabled = true;
+        Program.RunFrames(60);
+        Assert.All(manager.musicPlayer, track => Assert.True(track.isPlaying && track.volume > 0.97f));
+        manager.musicEnabled = false;
 
         var alone = Program.CreateSoundManager().musicPlayer[0];
         alone.volume = 1;
