@@ -69,28 +69,28 @@ public class SoundManager : MonoBehaviour
     public void PlayFootsteps()
     {
         // The integer Range excludes its upper bound; an empty array gives index 0 and throws.
-        int result = UnityEngine.Random.Range(0, footsteps.Length);
+        int index = UnityEngine.Random.Range(0, footsteps.Length);
         // Final volume is the per-effect volume scaled by the shared effects volume, for example
         // 0.5 * 0.8 = 0.4.
-        PlaySound(footsteps[result], footstepsVolume * effectsVolume);
+        PlaySound(footsteps[index], footstepsVolume * effectsVolume);
     }
 
     public void PlayLand()
     {
-        int result = UnityEngine.Random.Range(0, land.Length);
-        PlaySound(land[result], landVolume * effectsVolume);
+        int index = UnityEngine.Random.Range(0, land.Length);
+        PlaySound(land[index], landVolume * effectsVolume);
     }
 
     public void PlayRocketBoots()
     {
-        int result = UnityEngine.Random.Range(0, rocketBoots.Length);
-        PlaySound(rocketBoots[result], rocketBootsVolume * effectsVolume);
+        int index = UnityEngine.Random.Range(0, rocketBoots.Length);
+        PlaySound(rocketBoots[index], rocketBootsVolume * effectsVolume);
     }
 
     public void PlayJump()
     {
-        int result = UnityEngine.Random.Range(0, footsteps.Length);
-        PlaySound(footsteps[result], footstepsVolume * effectsVolume);
+        int index = UnityEngine.Random.Range(0, footsteps.Length);
+        PlaySound(footsteps[index], footstepsVolume * effectsVolume);
     }
     private void PlaySound(AudioClip clip, float volume)
     {
